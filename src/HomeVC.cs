@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class HomeVC : MonoBehaviour
+{
+    public void Play()
+    {
+        SceneManager.LoadScene("SelectDomain");
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Init : MonoBehaviour
+{
+    public int frameRate;
+    void Awake()
+    {
+        Application.targetFrameRate = frameRate;
+    }
+}
