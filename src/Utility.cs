@@ -11,9 +11,7 @@ public class Utility
     /// <returns>輸入值是否為網址格式</returns>
     public static bool CheckIsUrlFormat(string strValue)
     {
-        // The pattern has no ^ or $ anchors, so any substring that matches is enough, e.g. "see
-        // a.b now" passes.
-        return CheckIsFormat(@"(http://)?([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?", strValue);
+        return CheckIsFormat(@"^(http://)?([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?$", strValue);
     }
 
     /// <summary>

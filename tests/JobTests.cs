@@ -138,3 +138,15 @@ public class JobTests
         Assert.Equal("SelectEvent", SceneManager.loadedScene);
     }
 }
+
+public class UtilityTests
+{
+    [Fact]
+    public void UrlFormatMustBeTheWholeValue()
+    {
+        Assert.True(Utility.CheckIsUrlFormat("www.example.com/a?b=1"));
+        Assert.False(Utility.CheckIsUrlFormat("see a.b now"));
+        Assert.False(Utility.CheckIsUrlFormat(""));
+        Assert.False(Utility.CheckIsUrlFormat("   "));
+    }
+}
