@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -226,7 +227,7 @@ namespace UnityEngine.SceneManagement
             loadedScene = sceneName;
             List<MonoBehaviour> scripts = new List<MonoBehaviour>();
             foreach (GameObject made in GameObject.all.GetRange(first, GameObject.all.Count - first))
-                scripts.AddRange(made.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
+                scripts.AddRange(made.components.OfType<MonoBehaviour>());
             foreach (string message in new[] { "Awake", "Start" })
                 foreach (MonoBehaviour script in scripts)
                     if (GameObject.all.Contains(script.gameObject) && script.gameObject.activeInHierarchy)
