@@ -54,7 +54,7 @@ public class AdminDomain : MonoBehaviour
                 }
                 selectDomainDropdown.AddOptions(tList);
                 selectDomainDropdown.interactable = true;
-                confirmButton.interactable = true;
+                confirmButton.interactable = tList.Count > 0;
 
             }
 

@@ -34,7 +34,7 @@ public class AdminUser : MonoBehaviour
         form.AddField("password", GameController.shared.password);
 
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
 
         yield return www.SendWebRequest();
 

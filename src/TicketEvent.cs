@@ -37,7 +37,7 @@ public class TicketEvent : MonoBehaviour
         form.AddField("action", "ticket_events");
 
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
 
         yield return www.SendWebRequest();
 
@@ -62,7 +62,7 @@ public class TicketEvent : MonoBehaviour
 
             selectEventDropdown.AddOptions(items);
             selectEventDropdown.interactable = true;
-            confirmButton.interactable = true;
+            confirmButton.interactable = items.Count > 0;
         }
     }
 

@@ -61,10 +61,10 @@ public class TicketManager : MonoBehaviour
         {
             string[] parts = content.Split(",");
             string[] partTicket = parts[0].Split(":");
-            string[] partSign = parts[1].Split(":");
+            string[] partSign = (parts.Length > 1 ? parts[1] : "").Split(":");
 
             ticketId = partTicket[1];
-            sign = partSign[1];
+            sign = partSign.Length > 1 ? partSign[1] : "";
 
             ShowInfo();
         }
@@ -92,7 +92,7 @@ public class TicketManager : MonoBehaviour
         form.AddField("sign", sign);
         form.AddField("EventID", GameController.shared.selectedEvent.EventID);
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
 
         yield return www.SendWebRequest();
 
