@@ -27,12 +27,12 @@ public class AdminDomain : MonoBehaviour
 
     IEnumerator LoadDomainProcedure()
     {
-        string urlParam = "https://" + GameController.shared.host + "/api/domain.php";
-        WWWForm form1 = new WWWForm();
-        form1.AddField("PHPSESSID", GameController.shared.PHPSESSID);
-        form1.AddField("action", "domains");
+        string url = "https://" + GameController.shared.host + "/api/domain.php";
+        WWWForm form = new WWWForm();
+        form.AddField("PHPSESSID", GameController.shared.PHPSESSID);
+        form.AddField("action", "domains");
 
-        using (UnityWebRequest www = UnityWebRequest.Post(urlParam, form1))
+        using (UnityWebRequest www = UnityWebRequest.Post(url, form))
         {
             yield return www.SendWebRequest();
             if (www.result != UnityWebRequest.Result.Success)
@@ -48,13 +48,13 @@ public class AdminDomain : MonoBehaviour
                 // wrapped as {"domains":[...]} to fill DomainList.domains.
                 domainsArray = JsonUtility.FromJson<DomainList>("{\"domains\":" + actualJson + "}");
 
-                List<string> tList = new List<string>();
-                foreach (Domain _d in domainsArray.domains) {
-                    tList.Add(_d.name);
+                List<string> items = new List<string>();
+                foreach (Domain domain in domainsArray.domains) {
+                    items.Add(domain.name);
                 }
-                selectDomainDropdown.AddOptions(tList);
+                selectDomainDropdown.AddOptions(items);
                 selectDomainDropdown.interactable = true;
-                confirmButton.interactable = tList.Count > 0;
+                confirmButton.interactable = items.Count > 0;
 
             }
 
@@ -64,11 +64,11 @@ public class AdminDomain : MonoBehaviour
     public void ConfirmSelectedDomain()
     {
         Debug.Log(selectDomainDropdown.options[selectDomainDropdown.value].text);
-        foreach (Domain _d in domainsArray.domains) {
+        foreach (Domain domain in domainsArray.domains) {
             // Matches by display name, so with duplicate names the last one wins; with no match
             // the previous selection is kept.
-            if (_d.name == selectDomainDropdown.options[selectDomainDropdown.value].text) {
-                selectedDomain = _d;
+            if (domain.name == selectDomainDropdown.options[selectDomainDropdown.value].text) {
+                selectedDomain = domain;
             }
         }
         Debug.Log(selectedDomain.name);
@@ -80,13 +80,13 @@ public class AdminDomain : MonoBehaviour
 
     IEnumerator ConfirmSelectedDomainProcedure()
     {
-        string urlParam = "https://" + GameController.shared.host + "/api/domain.php";
-        WWWForm form1 = new WWWForm();
-        form1.AddField("PHPSESSID", GameController.shared.PHPSESSID);
-        form1.AddField("DomainID", GameController.shared.selectedDomain.DomainID);
-        form1.AddField("action", "set_domain");
+        string url = "https://" + GameController.shared.host + "/api/domain.php";
+        WWWForm form = new WWWForm();
+        form.AddField("PHPSESSID", GameController.shared.PHPSESSID);
+        form.AddField("DomainID", GameController.shared.selectedDomain.DomainID);
+        form.AddField("action", "set_domain");
 
-        using (UnityWebRequest www = UnityWebRequest.Post(urlParam, form1))
+        using (UnityWebRequest www = UnityWebRequest.Post(url, form))
         {
             yield return www.SendWebRequest();
             if (www.result != UnityWebRequest.Result.Success)
