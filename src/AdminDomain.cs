@@ -43,10 +43,9 @@ public class AdminDomain : MonoBehaviour
             {
                 Debug.Log("Form upload complete!");
                 Debug.Log(www.downloadHandler.text);
-                string actualJson = www.downloadHandler.text;
                 // JsonUtility cannot parse a top-level JSON array, so the bare array reply is
                 // wrapped as {"domains":[...]} to fill DomainList.domains.
-                domainsArray = JsonUtility.FromJson<DomainList>("{\"domains\":" + actualJson + "}");
+                domainsArray = JsonUtility.FromJson<DomainList>("{\"domains\":" + www.downloadHandler.text + "}");
 
                 List<string> items = new List<string>();
                 foreach (Domain domain in domainsArray.domains) {

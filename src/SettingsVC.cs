@@ -18,24 +18,18 @@ public class SettingsVC : MonoBehaviour
     public void Load()
     {
         GameController.shared.Load();
-        string host = GameController.shared.host;
-        hostInputField.text = host;
-        string login = GameController.shared.login;
-        loginInputField.text = login;
-        string password = GameController.shared.password;
-        passwordInputField.text = password;
+        hostInputField.text = GameController.shared.host;
+        loginInputField.text = GameController.shared.login;
+        passwordInputField.text = GameController.shared.password;
     }
 
     public void Save()
     {
-        string host = hostInputField.text;
-        GameController.shared.host = host;
+        GameController.shared.host = hostInputField.text;
 
-        string login = loginInputField.text;
-        GameController.shared.login = login;
+        GameController.shared.login = loginInputField.text;
         
-        string password = passwordInputField.text;
-        GameController.shared.password = password;
+        GameController.shared.password = passwordInputField.text;
         
         GameController.shared.Save();
     }

@@ -50,8 +50,7 @@ public class TicketEvent : MonoBehaviour
             Debug.Log("Form upload complete!");
             Debug.Log(www.downloadHandler.text);
 
-            string jsonText = www.downloadHandler.text;
-            eventsArray = JsonUtility.FromJson<EventList> ("{\"events\":" + jsonText.ToString() + "}"); 
+            eventsArray = JsonUtility.FromJson<EventList> ("{\"events\":" + www.downloadHandler.text + "}"); 
             
             List<string> items = new List<string>();  // dropdown items
             
